@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class Zyuu : MonoBehaviour {
+
+    void OnAnimationFinish()
+    {
+        Destroy(gameObject);
+    }
+}
