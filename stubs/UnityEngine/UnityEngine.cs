@@ -57,8 +57,13 @@ namespace UnityEngine
         public static void Remove(GameObject o)
         {
             o.transform.parent = null;
+            Drop(o);
+        }
+
+        static void Drop(GameObject o)
+        {
             objects.Remove(o);
-            foreach (var child in o.transform.children.ToList()) Remove(child.gameObject);
+            foreach (var child in o.transform.children) Drop(child.gameObject);
         }
     }
 
