@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -19,6 +20,17 @@ public class PrototypeTests
         for (int i = 0; i < n; i++) Prototype.Step(touches);
     }
 
+    // ワールド座標の点に触れる
+    static Vector2 At(float x, float y) => new Vector2(960 + x * 108, 540 + y * 108);
+
+    // 高さ y で x0 から x1 へ指を滑らせて離す
+    static void Stroke(float x0, float x1, float y)
+    {
+        Frames(2, At(x0, y));
+        for (float x = x0 + 0.5f; x <= x1; x += 0.5f) Prototype.Step(At(x, y));
+        Prototype.Step();
+    }
+
     static T[] All<T>() where T : Object => Object.FindObjectsOfType<T>();
 
     static string TextOf(string name) => GameObject.Find(name).GetComponent<Text>().text;
@@ -33,6 +45,70 @@ public class PrototypeTests
         Assert.Contains("Player (-6, -2) color 1,1,1,1\nHP0 (-8, 4)\nHP1 (-7, 4)\nHP2 (-6, 4)\n", output.ToString());
         Assert.Contains("TouchText (0, 0) text \"oldTouchCount=0\"", output.ToString());
         Assert.Contains("Enemy(Clone) (5.95, -2) color 1,1,1,1 gravityScale 0", output.ToString());
+    }
+
+    [Fact]
+    public void AStrokeLeavesPointsAlongTheFinger()
+    {
+        Frames(2, At(0, 0));
+        for (int i = 1; i <= 5; i++) Prototype.Step(At(i * 0.3f, i * 0.3f));
+        var points = All<Line>().Select(l => l.transform).OrderBy(t => t.position.x).ToArray();
+        Assert.Equal(14, points.Length);
+        for (int i = 1; i < points.Length; i++)
+        {
+            Assert.Equal(0.16f, Vector2.Distance(points[i - 1].position, points[i].position), 3);
+            Assert.Equal(45f, points[i].eulerAngles.z, 3);
+        }
+    }
+
+    [Fact]
+    public void LiftingAStrokeSlashesAtEveryFifthPoint()
+    {
+        Stroke(-3, 2.5f, 2);
+        Assert.Empty(All<Line>());
+        var shown = new List<float>();
+        for (int i = 0; i < 6; i++)
+        {
+            Prototype.Step();
+            shown.AddRange(All<ZangekiEffect>().Where(z => z.GetComponent<SpriteRenderer>().color == Color.white && z.GetComponent<PolygonCollider2D>().enabled)
+                .Select(z => z.transform.position.x));
+        }
+        Assert.Equal(new[] { 1, 6, 11, 16, 21, 26, 31 }.Select(n => Math.Round(-3 + 0.16 * n, 2)), shown.Select(x => Math.Round(x, 2)));
+        Assert.Empty(All<ZangekiEffect>());
+    }
+
+    [Fact]
+    public void ATapFiresAShot()
+    {
+        Frames(3, At(1, 1));
+        Prototype.Step();
+        Assert.Equal(new Vector3(1, 1, 0), Assert.Single(All<Zyuu>()).transform.position);
+        Frames(30);
+        Assert.Empty(All<Zyuu>());
+    }
+
+    [Fact]
+    public void ASecondStrokeSlashesToo()
+    {
+        Stroke(-3, 0, 2);
+        Frames(5);
+        Stroke(-3, 0, 1);
+        Assert.NotEmpty(All<ZangekiEffect>());
+        Assert.All(All<ZangekiEffect>(), z => Assert.Equal(1f, z.transform.position.y, 3));
+    }
+
+    [Fact]
+    public void TwoFingersDrawTwoLinesAndLiftingOneFiresIt()
+    {
+        Frames(2, At(-3, 2), At(-3, -1));
+        for (float x = -2.5f; x <= 0; x += 0.5f) Prototype.Step(At(x, 2), At(x, -1));
+        Prototype.Step(At(0.5f, -1));
+        Assert.NotEmpty(All<ZangekiEffect>());
+        Assert.All(All<ZangekiEffect>(), z => Assert.Equal(2f, z.transform.position.y, 3));
+        Frames(1, At(1, -1));
+        var lower = All<Line>().Select(l => l.transform.position).ToArray();
+        Assert.All(lower, p => Assert.Equal(-1f, p.y, 3));
+        Assert.InRange(lower.Max(p => p.x), 0.8f, 1f);
     }
 
     [Fact]

@@ -54,15 +54,6 @@ public class InputManager : MonoBehaviour {
         //多い場合
         else if (oldTouchCount < Input.touchCount)
         {
-            ChangeTouchLine();
-            for (int i = 0; i < Input.touchCount; i++)
-            {
-                touchTotalLine[i].UpDateTouch(Input.touches[i].position);
-            }
-        }
-        //changeが減った時
-        else
-        {
             for (int i = 0; i < Input.touchCount - oldTouchCount; i++)
             {
                 if (touchTotalLine.Count < Input.touchCount)
@@ -71,9 +62,17 @@ public class InputManager : MonoBehaviour {
                     touchTotalLine[touchTotalLine.Count - 1].SetLineCollection(arrowPool, linePrefab);
                     debugText.text = "タッチポイント追加しました=" + touchTotalLine.Count;
 
-                    touchListActiveCount += 1;
-
                 }
+                touchListActiveCount += 1;
+            }
+        }
+        //changeが減った時
+        else
+        {
+            ChangeTouchLine();
+            for (int i = 0; i < Input.touchCount; i++)
+            {
+                touchTotalLine[i].UpDateTouch(Input.touches[i].position);
             }
 
         }
@@ -101,9 +100,9 @@ public class InputManager : MonoBehaviour {
 
             Vector3 oldTouch = Camera.main.ScreenToWorldPoint(Input.touches[i].position);
 
-            //全てのアクティブな座標を見て、一番遠いものを探す
+            //全てのアクティブな座標を見て、一番近いものを探す
             int targetNumber = 99;
-            float maxLength = 0.0f;
+            float maxLength = float.MaxValue;
 
             /////////////////////////
             //今度はアクティブ中の座標すべてを見る
@@ -119,8 +118,8 @@ public class InputManager : MonoBehaviour {
 
                 float distance = Vector2.Distance(oldTouch, touchTotalLine[j].GetLastActivePosition());
 
-                //今見ているもの比べて大きければ入れ替える
-                if (maxLength < distance)
+                //今見ているもの比べて小さければ入れ替える
+                if (maxLength > distance)
                 {
                     targetNumber = j;
                     maxLength = distance;
