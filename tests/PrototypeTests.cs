@@ -20,6 +20,12 @@ public class PrototypeTests
         for (int i = 0; i < n; i++) Prototype.Step(touches);
     }
 
+    // 長くても 100 秒まで
+    static void StepUntil(Func<bool> done)
+    {
+        for (int i = 0; i < 6000 && !done(); i++) Prototype.Step();
+    }
+
     // ワールド座標の点に触れる
     static Vector2 At(float x, float y) => new Vector2(960 + x * 108, 540 + y * 108);
 
@@ -123,9 +129,89 @@ public class PrototypeTests
     }
 
     [Fact]
+    public void ASlashCutsAnEnemyInTwo()
+    {
+        Stroke(1, 8, 2);
+        Frames(6);
+        var enemy = Assert.Single(All<Enemy>()).transform;
+        Stroke(1, 8, -2);
+        Frames(6);
+        Assert.Empty(All<Enemy>());
+        var pieces = All<Rigidbody2D>();
+        Assert.Equal(2, pieces.Length);
+        Assert.All(pieces, p =>
+        {
+            Assert.Equal(1f, p.gravityScale);
+            Assert.Null(p.GetComponent<SlicedSprite>());
+            Assert.Null(p.GetComponent<PolygonCollider2D>());
+            Assert.Equal(enemy.position, p.transform.position);
+        });
+    }
+
+    [Fact]
+    public void AnEnemyReachingThePlayerCostsAnHPIcon()
+    {
+        StepUntil(() => GameObject.Find("HP2") == null);
+        Assert.Empty(All<Enemy>());
+        Assert.NotNull(GameObject.Find("HP1"));
+        var player = GameObject.Find("Player").GetComponent<SpriteRenderer>();
+        var colors = new List<Color>();
+        for (int i = 0; i < 40; i++)
+        {
+            Prototype.Step();
+            colors.Add(player.color);
+        }
+        Assert.Contains(Color.red, colors.Take(30));
+        Assert.All(colors.Skip(30), c => Assert.Equal(Color.white, c));
+    }
+
+    [Fact]
+    public void TheThirdHitIsGameOver()
+    {
+        StepUntil(() => GameObject.Find("HP0") == null);
+        Assert.Equal("GameOver", TextOf("DebugText"));
+        Frames(60);
+        Assert.Equal(Color.clear, GameObject.Find("Player").GetComponent<SpriteRenderer>().color);
+    }
+
+    [Fact]
+    public void ANewEnemyComesEveryFourSecondsTenTimes()
+    {
+        var seen = new HashSet<Enemy>();
+        var frames = new List<int>();
+        var counts = new List<string>();
+        for (int frame = 0; frame < 60 * 50; frame++)
+        {
+            Prototype.Step();
+            foreach (var enemy in All<Enemy>().Where(seen.Add))
+            {
+                frames.Add(frame);
+                counts.Add(TextOf("EnemyCountText"));
+            }
+        }
+        Assert.Equal(11, seen.Count);
+        Assert.All(frames.Zip(frames.Skip(1)), f => Assert.InRange(f.Second - f.First, 240, 241));
+        Assert.Equal(Enumerable.Range(0, 10).Reverse().Select(n => n.ToString()), counts.Skip(1));
+    }
+
+    [Fact]
+    public void TheWavesLastEnemyGoneIsGameOver()
+    {
+        for (int n = 0; n < 11; n++)
+        {
+            StepUntil(() => All<Enemy>().Length > 0);
+            Assert.Equal("", TextOf("DebugText"));
+            Stroke(1, 8, -2);
+            Frames(6);
+        }
+        Assert.Equal("GameOver", TextOf("DebugText"));
+        Assert.NotNull(GameObject.Find("HP2"));
+    }
+
+    [Fact]
     public void RestartBringsBackAFreshScene()
     {
-        while (GameObject.Find("HP2") != null) Prototype.Step();
+        StepUntil(() => GameObject.Find("HP2") == null);
         GameSystem.I.LoadScene();
         Frames(1);
         Assert.Equal(new Vector3(6, -2, 0), Assert.Single(All<Enemy>()).transform.position);

@@ -47,6 +47,7 @@ public class Enemy : MonoBehaviour {
                 isHit = false;
                 foreach (var info in infos)
                 {
+                    EnemyManager.I.CheckEnemyList(this);
                     foreach (var childObj in info.ChildObjects)
                     {
                         childObj.GetComponent<Rigidbody2D>().gravityScale = 1.0f;

@@ -35,7 +35,16 @@ public class EnemyManager : MonoBehaviour {
 	
 
 	void Update () {
+        totalTime += Time.deltaTime;
 
+        //敵スポーン
+        if (totalTime > enemyGenerationTime && generationCount > 0)
+        {
+            enemy.Add(Instantiate(enemyPrefab));
+            generationCount--;
+            totalTime = 0.0f;
+            enemyCountText.text = generationCount.ToString();
+        }
     }
 
     public void CheckEnemyList(Enemy deleteEnemy)

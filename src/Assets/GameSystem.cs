@@ -31,6 +31,7 @@ public class GameSystem : MonoBehaviour {
     {
         debugText.text = "GameOver";
         player.GetComponent<SpriteRenderer>().color = Color.clear;
+        player.enabled = false;
     }
 
 
