@@ -16,13 +16,14 @@ public static class Prototype
 
     public static void Main()
     {
+        CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
         Load();
         for (string line; (line = Console.ReadLine()) != null;)
         {
             if (line == "restart") GameSystem.I.LoadScene();
             else if (line == "show") Console.Write(Show());
             else Step(line.Split(' ', StringSplitOptions.RemoveEmptyEntries)
-                .Select(xy => xy.Split(',').Select(v => float.Parse(v, CultureInfo.InvariantCulture)).ToArray())
+                .Select(xy => xy.Split(',').Select(float.Parse).ToArray())
                 .Select(xy => new Vector2(xy[0], xy[1])).ToArray());
         }
         Console.Write(Show());
@@ -45,9 +46,9 @@ public static class Prototype
     }
 
     public static string Show() => string.Concat(Engine.objects.Where(o => o.activeInHierarchy).Select(o =>
-        FormattableString.Invariant($"{o.name} ({o.transform.position.x:0.##}, {o.transform.position.y:0.##})")
-        + (o.GetComponent<SpriteRenderer>() is SpriteRenderer s ? FormattableString.Invariant($" color {s.color.r},{s.color.g},{s.color.b},{s.color.a}") : "")
-        + (o.GetComponent<Rigidbody2D>() is Rigidbody2D r ? FormattableString.Invariant($" gravityScale {r.gravityScale}") : "")
+        $"{o.name} ({o.transform.position.x:0.##}, {o.transform.position.y:0.##})"
+        + (o.GetComponent<SpriteRenderer>() is SpriteRenderer s ? $" color {s.color.r},{s.color.g},{s.color.b},{s.color.a}" : "")
+        + (o.GetComponent<Rigidbody2D>() is Rigidbody2D r ? $" gravityScale {r.gravityScale}" : "")
         + (o.GetComponent<Text>() is Text t ? $" text \"{t.text}\"" : "") + "\n"));
 
     static void Build()
