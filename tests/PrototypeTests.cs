@@ -118,6 +118,20 @@ public class PrototypeTests
     }
 
     [Fact]
+    public void FingersJoiningAndLeavingKeepTheirOwnLines()
+    {
+        // 上の指が描いてから二本が加わり、真ん中を離すと残りの二本は順番を変えて続ける
+        Frames(2, At(-3, 2));
+        Frames(2, At(-2.5f, 2), At(-3, 0.5f), At(-3, -1));
+        for (float x = -2f; x <= 0; x += 0.5f) Prototype.Step(At(x, 2), At(x, 0.5f), At(x, -1));
+        Prototype.Step(At(0.5f, -1), At(0.5f, 2));
+        var lines = All<Line>().Select(l => l.transform.position).ToArray();
+        Assert.Equal(lines.Length, lines.Distinct().Count());
+        Assert.All(lines, p => Assert.Contains(Math.Round(p.y, 3), new[] { 2.0, -1.0 }));
+        Assert.All(new[] { 2f, -1f }, y => Assert.InRange(lines.Where(p => Math.Round(p.y, 3) == y).Max(p => p.x), 0.3f, 0.5f));
+    }
+
+    [Fact]
     public void TheEnemyChasesThePlayer()
     {
         Frames(2);

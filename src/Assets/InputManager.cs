@@ -150,11 +150,15 @@ public class InputManager : MonoBehaviour {
 
 
         //置き換える
+        poping.AddRange(touchTotalLine);
         for (int i = 0; i < numberBox.Count; i++)
         {
-            LineCollection lineCo = touchTotalLine[i];
-            touchTotalLine[i] = touchTotalLine[numberBox[i]];
-            touchTotalLine[numberBox[i]] = lineCo;
+            touchTotalLine[i] = poping[numberBox[i]];
+        }
+        //離されたものはその後ろに
+        for (int i = 0; i < surround.Count; i++)
+        {
+            touchTotalLine[numberBox.Count + i] = poping[surround[i]];
         }
 
         touchListActiveCount -= disappearedCount;

@@ -166,7 +166,8 @@ public class LineCollection : MonoBehaviour {
     {
         this.arrowPool = arrowPool;
         this.linePrefab = linePrefab;
-        myArrowPool = Instantiate(arrowPool, arrowPool.transform);
+        myArrowPool = new GameObject("myArrowPool");
+        myArrowPool.transform.parent = arrowPool.transform;
 
     }
 }
