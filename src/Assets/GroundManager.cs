@@ -34,7 +34,7 @@ public class GroundManager : MonoBehaviour {
 	}
 
     ///地下が切り替わった時に次の地下を生成する
-    public void CangeBackGround(GameObject ob)
+    public void ChangeUnderGround(GameObject ob)
     {
         nowUnderCount++;
 
