@@ -40,9 +40,9 @@ public class Enemy : MonoBehaviour {
                 testCount++;
 
                 List<SpriteSlicer2DSliceInfo> infos = new List<SpriteSlicer2DSliceInfo>();
-                var sliceInfo = sliceEndPosition;
+                var oldSliceEndPosition = sliceEndPosition;
                 sliceEndPosition += (sliceEndPosition - sliceStratPosition);
-                sliceStratPosition += (sliceInfo - sliceEndPosition);
+                sliceStratPosition += (oldSliceEndPosition - sliceEndPosition);
                 SpriteSlicer2D.SliceSprite(sliceStratPosition, sliceEndPosition, gameObject, true, 5, ref infos);
                 isHit = false;
                 foreach (var info in infos)

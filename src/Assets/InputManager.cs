@@ -102,7 +102,7 @@ public class InputManager : MonoBehaviour {
 
             //全てのアクティブな座標を見て、一番近いものを探す
             int targetNumber = 99;
-            float maxLength = float.MaxValue;
+            float minLength = float.MaxValue;
 
             /////////////////////////
             //今度はアクティブ中の座標すべてを見る
@@ -119,10 +119,10 @@ public class InputManager : MonoBehaviour {
                 float distance = Vector2.Distance(oldTouch, touchTotalLine[j].GetLastActivePosition());
 
                 //今見ているもの比べて小さければ入れ替える
-                if (maxLength > distance)
+                if (minLength > distance)
                 {
                     targetNumber = j;
-                    maxLength = distance;
+                    minLength = distance;
                 }
                 
             }
