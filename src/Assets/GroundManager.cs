@@ -40,9 +40,8 @@ public class GroundManager : MonoBehaviour {
 
         underGround = Instantiate(underGroundPrefab[nowUnderCount%2],transform);
 
-        Vector3 v3 = new Vector3(13f, 0, 0);
         //背景を下に固定しておく
-        underGround.transform.position = ob.transform.position + v3;
+        underGround.transform.position = ob.transform.position + new Vector3(13f, 0, 0);
 
         UnderGround undergr =underGround.transform.Find("ChangeRange").gameObject.GetComponent<UnderGround>();
         undergr.groundManeger = this;

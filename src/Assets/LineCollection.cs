@@ -80,7 +80,7 @@ public class LineCollection : MonoBehaviour {
             for (int i = 4,j=0;j < i;j++)
             {
                 ///差を出す
-                Vector2 sa = (Vector2)(touch - touchLine[touchListActiveCount - 1].originPosition);
+                Vector2 sa = touch - touchLine[touchListActiveCount - 1].originPosition;
                 float sizeVec2 = Vector2.Distance(Vector2.zero, sa);
 
                 ///差が「c_distanceLinePoint」より大きい時
@@ -96,7 +96,7 @@ public class LineCollection : MonoBehaviour {
                     //この場合はオブジェクトが存在しなかったら新しいオブジェクトを出してタッチリストに入れる
                     {
                         //弾のプレハブが出ますね
-                        touchLine.Add(Instantiate(linePrefab,myArrowPool.transform).GetComponent<Line>());
+                        touchLine.Add(Instantiate(linePrefab,myArrowPool.transform));
                         //カウント+
                         touchListActiveCount += 1;
                     }

@@ -28,7 +28,7 @@ public class Player : MonoBehaviour {
     // Use this for initialization
     void Start ()
     {
-        playerHP = 3;
+        playerHP = MaxHp;
         spriteRenderer = gameObject.GetComponent<SpriteRenderer>();
     }
 
